@@ -3,7 +3,6 @@ using System.Drawing;
 using System.ComponentModel;
 using System.Windows.Forms;
 using ROCI.Tasks.Modules;
-using ROCI.AI;
 using System.Xml;
 using System.IO;
 using Core.Utilities;

@@ -3,6 +3,7 @@ using System.Collections;
 using System.Reflection;
 using System.IO;
 using ROCI.Tasks.Modules;
+using Core.Utilities;
 
 namespace ConfigGen
 {
