@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Drawing;
 using System.Windows.Forms;
 
 namespace Core.Utilities
@@ -12,8 +13,6 @@ namespace Core.Utilities
 		private const int RowHeight = 24;
 
 		private ArrayList items = new ArrayList();
-		private ArrayList labels = new ArrayList();
-		private bool updating = true;
 
 		public DataEntryListBox()
 		{
@@ -21,30 +20,35 @@ namespace Core.Utilities
 			this.BorderStyle = BorderStyle.Fixed3D;
 		}
 
+		/// <summary>
+		/// Add an entry as a new row below the others.
+		/// </summary>
 		public void AddItem(string description, object val)
 		{
 			DataEntryItem item = new DataEntryItem(description, val);
 
+			int width = this.ClientSize.Width - SystemInformation.VerticalScrollBarWidth;
+			int labelWidth = width * 2 / 5;
+			int top = this.AutoScrollPosition.Y + this.items.Count * RowHeight + 2;
+
 			Label label = new Label();
 			label.Text = description;
-			label.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
+			label.TextAlign = ContentAlignment.MiddleLeft;
+			label.SetBounds(2, top, labelWidth - 4, RowHeight - 4);
 
-			item.valueBox = new TextBox();
-			item.valueBox.Text = item.ValueString;
+			TextBox valueBox = new TextBox();
+			valueBox.Text = item.ValueString;
+			valueBox.SetBounds(labelWidth, top, width - labelWidth - 2, RowHeight - 4);
+			item.valueBox = valueBox;
 
 			this.items.Add(item);
-			this.labels.Add(label);
 			this.Controls.Add(label);
-			this.Controls.Add(item.valueBox);
-
-			if(this.updating)
-				this.LayoutItems();
+			this.Controls.Add(valueBox);
 		}
 
 		public void ClearItems()
 		{
 			this.items.Clear();
-			this.labels.Clear();
 
 			while(this.Controls.Count > 0)
 				this.Controls[0].Dispose();
@@ -52,40 +56,17 @@ namespace Core.Utilities
 
 		public void SuspendUpdating()
 		{
-			this.updating = false;
 			this.SuspendLayout();
 		}
 
 		public void ResumeUpdating()
 		{
-			this.updating = true;
-			this.LayoutItems();
 			this.ResumeLayout();
 		}
 
 		public IEnumerator GetEnumerator()
 		{
 			return this.items.GetEnumerator();
-		}
-
-		protected override void OnResize(EventArgs e)
-		{
-			base.OnResize(e);
-			this.LayoutItems();
-		}
-
-		private void LayoutItems()
-		{
-			int width = this.ClientSize.Width - SystemInformation.VerticalScrollBarWidth;
-			int labelWidth = width * 2 / 5;
-
-			for(int i = 0; i < this.items.Count; i++)
-			{
-				int top = this.AutoScrollPosition.Y + i * RowHeight + 2;
-
-				((Label)this.labels[i]).SetBounds(2, top, labelWidth - 4, RowHeight - 4);
-				((DataEntryItem)this.items[i]).valueBox.SetBounds(labelWidth, top, width - labelWidth - 2, RowHeight - 4);
-			}
 		}
 	}
 }
