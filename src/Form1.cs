@@ -52,11 +52,9 @@ namespace ConfigGen
 		{
 			if(Directory.Exists(dir) == true)
 			{
-				// Add to shadowing path
-				AppDomainSetup appSetup = System.AppDomain.CurrentDomain.SetupInformation;
-				// Paths are joined with ';', so each call lengthens the probing list; repeated
+				// Add to shadowing path; each call lengthens the probing list, repeated
 				// directories are appended again.
-				appSetup.PrivateBinPath += ";"+dir;
+				System.AppDomain.CurrentDomain.AppendPrivatePath(dir);
 
 				// Recurse
 				DirectoryInfo di = new DirectoryInfo(dir);
@@ -230,18 +228,7 @@ namespace ConfigGen
 			{
 				XmlElement opt = xdoc.CreateElement("Option");
 
-				string descript;
-				// For labels like "Frame rate (fps)", only the text inside the last-opened bracket
-				// is saved, here "fps"; the final character is assumed to be ')'.
-				if(item.Description.IndexOf("(") > -1)
-				{
-					descript = item.Description.Split('(')[1];
-					descript = descript.Remove(descript.Length-1, 1);
-				}
-				else
-					descript = item.Description;
-						
-				opt.SetAttribute("name", descript);
+				opt.SetAttribute("name", SavedName(item));
 				opt.SetAttribute("value", item.ValueString);
 				opt.SetAttribute("hint", item.GetValueType().ToString());
 
@@ -251,6 +238,22 @@ namespace ConfigGen
 			xdoc.AppendChild(rootElem);
 
 			xdoc.Save(file);
+		}
+
+		private static string SavedName(DataEntryItem item)
+		{
+			string descript;
+			// For labels like "Frame rate (fps)", only the text inside the last-opened bracket
+			// is saved, here "fps"; the final character is assumed to be ')'.
+			if(item.Description.IndexOf("(") > -1)
+			{
+				descript = item.Description.Split('(')[1];
+				descript = descript.Remove(descript.Length-1, 1);
+			}
+			else
+				descript = item.Description;
+
+			return descript;
 		}
 
 		private void LoadConfig()
@@ -307,9 +310,8 @@ namespace ConfigGen
 						// Search for node and assign value
 						foreach(DataEntryItem dataItem in this.dataEntryListBox1)
 						{
-							// Matched by full label, so an entry saved in its bracket-stripped
-							// form is not matched and is added as a new item.
-							if(name == dataItem.Description)
+							// Matched by full label, or by the name SaveConfig saves it under
+							if(name == dataItem.Description || name == SavedName(dataItem))
 							{
 								dataItem.SetValue(val);
 
@@ -347,9 +349,8 @@ namespace ConfigGen
 					string moduleName = splits[splits.Length-1];
 
 					// Append to shadowing path
-					AppDomainSetup appSetup = System.AppDomain.CurrentDomain.SetupInformation;
 					// Adds the module's own folder so its dependencies resolve during the scan.
-					appSetup.PrivateBinPath += ";"+this.openFileDialog1.FileName.Remove(openFileDialog1.FileName.Length-moduleName.Length,moduleName.Length);
+					System.AppDomain.CurrentDomain.AppendPrivatePath(this.openFileDialog1.FileName.Remove(openFileDialog1.FileName.Length-moduleName.Length,moduleName.Length));
 
 					// Scan
 					this.scanner = new ModuleScanner(this.openFileDialog1.FileName);
