@@ -52,8 +52,8 @@ namespace ConfigGen
 		{
 			if(Directory.Exists(dir) == true)
 			{
-				// Add to shadowing path; each call lengthens the probing list, repeated
-				// directories are appended again.
+				// Add to shadowing path
+				// Each call lengthens the probing list; repeated directories are appended again.
 				System.AppDomain.CurrentDomain.AppendPrivatePath(dir);
 
 				// Recurse
