@@ -292,45 +292,51 @@ namespace ConfigGen
 			// Suspend updateing
 			this.dataEntryListBox1.SuspendUpdating();
 
-			if(rootNode.Name == elemName)
+			try
 			{
-				// Look thru childern, load in each occurance
-				foreach(XmlNode node in rootNode.ChildNodes)
+				if(rootNode.Name == elemName)
 				{
-					// Only parse options
-					if(node.Name == "Option")
+					// Look thru childern, load in each occurance
+					foreach(XmlNode node in rootNode.ChildNodes)
 					{
-						// Try to find node
-						bool found = false;
-						// Every Option must carry name and value attributes, otherwise this
-						// throws.
-						string name = node.Attributes.GetNamedItem("name").Value;
-						string val = node.Attributes.GetNamedItem("value").Value;
-
-						// Search for node and assign value
-						foreach(DataEntryItem dataItem in this.dataEntryListBox1)
+						// Only parse options
+						if(node.Name == "Option")
 						{
-							// Matched by full label, or by the name SaveConfig saves it under
-							if(name == dataItem.Description || name == SavedName(dataItem))
+							// Try to find node
+							bool found = false;
+							// Every Option must carry name and value attributes, otherwise this
+							// throws.
+							string name = node.Attributes.GetNamedItem("name").Value;
+							string val = node.Attributes.GetNamedItem("value").Value;
+
+							// Search for node and assign value
+							foreach(DataEntryItem dataItem in this.dataEntryListBox1)
 							{
-								dataItem.SetValue(val);
+								// Matched by full label, or by the name SaveConfig saves it under
+								if(name == dataItem.Description || name == SavedName(dataItem))
+								{
+									dataItem.SetValue(val);
 
-								// found
-								found = true;
-								break;
+									// found
+									found = true;
+									break;
+								}
 							}
-						}
 
-						if(!found)
-						{
-							// Add
-							this.dataEntryListBox1.AddItem(name, val);
+							if(!found)
+							{
+								// Add
+								this.dataEntryListBox1.AddItem(name, val);
+							}
 						}
 					}
 				}
 			}
-			// Resume updateing
-			this.dataEntryListBox1.ResumeUpdating();
+			finally
+			{
+				// Resume updateing, also when an Option can't be read
+				this.dataEntryListBox1.ResumeUpdating();
+			}
 		}
 
 		private void LoadModule()
